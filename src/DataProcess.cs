@@ -417,12 +417,18 @@ namespace LicenseLogAnalysis
 			}
 		}
 		/// <summary>
-		/// One shared "All" item is added to all four lists; calling this again for another file
-		/// adds "All" again because the lists are not cleared here, while logFile is cleared in
-		/// parseFile.
+		/// A newly read file starts as the first one did: the lists hold one shared "All" item
+		/// and the entries of this file alone, every filter is "All", and the dates are its own.
 		/// </summary>
 		public void setLogFileName(string fileName)
 		{
+			selectedUser = selectedHost = selectedProduct = selectedOption = "All";
+			fileDateRange = null;
+			userList.ValueListItems.Clear();
+			hostList.ValueListItems.Clear();
+			productList.ValueListItems.Clear();
+			optionList.ValueListItems.Clear();
+
 			//add an "All" to the list boxes
 			Infragistics.Win.ValueListItem item = new Infragistics.Win.ValueListItem();
 			item.DataValue = "All";
@@ -635,7 +641,7 @@ namespace LicenseLogAnalysis
 					optionList.ValueListItems.Add(item);
 				}
 			}
-			else if(optionList.FindByDataValue(entry.Option.ToString()) == null)
+			else if(selectedProduct == entry.Product.ToString() && optionList.FindByDataValue(entry.Option.ToString()) == null)
 			{
 				Infragistics.Win.ValueListItem item = new Infragistics.Win.ValueListItem();
 				item.DataValue = entry.Option.ToString();
@@ -697,8 +703,8 @@ namespace LicenseLogAnalysis
 			return productID.ToString()+optionID.ToString();
 		}
 		/// <summary>
-		/// Rebuilds all four lists from the full log, then reselects the current values. The lists
-		/// are not narrowed by the other selections, since updateList adds every entry.
+		/// Rebuilds all four lists from the full log, then reselects the current values. Only the
+		/// option list is narrowed, to the chosen product's options.
 		/// </summary>
 		private void updateLists()
 		{
@@ -769,7 +775,7 @@ namespace LicenseLogAnalysis
 				// convert to the int family ID
 				try
 				{
-					pos = familyOptionDirs[i].LastIndexOf("\\");
+					pos = familyOptionDirs[i].LastIndexOfAny(new char[]{'\\', '/'});
 					split = familyOptionDirs[i].Substring(pos+1).Split(new Char[]{'.'});
 					int famId =Convert.ToInt32(split[0]);
 					if(productFamilies == null)

@@ -11,11 +11,6 @@ using System.Runtime.Serialization;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using Infragistics.UltraChart.Resources.Appearance;
-using Infragistics.UltraChart.Resources;
-using Infragistics.UltraChart.Core.Layout;
-using Infragistics.UltraChart.Core.Data;
-using Infragistics.UltraChart.Shared.Data;
 using Infragistics.Win.Printing;
 using Infragistics.Win.UltraWinDataSource;
 

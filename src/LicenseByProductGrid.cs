@@ -11,11 +11,6 @@ using System.Runtime.Serialization;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using Infragistics.UltraChart.Resources.Appearance;
-using Infragistics.UltraChart.Resources;
-using Infragistics.UltraChart.Core.Layout;
-using Infragistics.UltraChart.Core.Data;
-using Infragistics.UltraChart.Shared.Data;
 using Infragistics.Win.Printing;
 using Infragistics.Win.UltraWinDataSource;
 
@@ -184,11 +179,11 @@ namespace LicenseLogAnalysis
                 udr["Product"] = prod = le.ProductText;
                 udr["Option"] = opt = le.OptionText;
                 if(le.NumKeys>peak)peak=le.NumKeys;
-                // Only transaction codes 2 and 9 update the checkout time and count toward total.
-                // KeyLife is divided by 60.0, so a KeyLife of 90 becomes 1.5.
+                // Only Release (2) and Commuter CheckIn (9) entries add their KeyLife in hours to
+                // time and count toward total, so the row shows their mean.
                 if(le.Transaction==2 || le.Transaction==9)
                 {
-                    time = le.KeyLife / 60.0;
+                    time += le.KeyLife / 60.0;
                     total++;
                 }
                 udr["Peak Usage"] = peak;
@@ -210,7 +205,8 @@ namespace LicenseLogAnalysis
                     peak=le.NumKeys;
                     udr["Product"] = prod = le.ProductText;
                     udr["Option"] = opt = le.OptionText;
-                    time = le.KeyLife / 60.0;
+                    total = (le.Transaction==2 || le.Transaction==9) ? 1 : 0;
+                    time = total * le.KeyLife / 60.0;
                     udr["Peak Usage"] = peak;
                     udr["Avg Checkout (Hrs)"] = time;
                 }
@@ -223,7 +219,8 @@ namespace LicenseLogAnalysis
                     udr["Product"] = "";
                     prod = le.ProductText;
                     udr["Option"] = opt = le.OptionText;
-                    time = le.KeyLife / 60.0;
+                    total = (le.Transaction==2 || le.Transaction==9) ? 1 : 0;
+                    time = total * le.KeyLife / 60.0;
                     udr["Peak Usage"] = peak;
                     udr["Avg Checkout (Hrs)"] = time;
                 }
@@ -234,7 +231,7 @@ namespace LicenseLogAnalysis
                     if(le.NumKeys>peak)peak=le.NumKeys;
                     if(le.Transaction==2 || le.Transaction==9)
                     {
-                        time = le.KeyLife / 60.0;
+                        time += le.KeyLife / 60.0;
                         total++;
                     }
                     udr["Peak Usage"] = peak;

@@ -659,6 +659,7 @@ namespace LicenseLogAnalysis
 
 		private void logFile_dataUpdated(UpdateChartsAndGraphsArgs e)
 		{
+			if(logFile.fileDates != null)
 			((Infragistics.Win.UltraWinToolbars.TextBoxTool)this.ultraToolbarsManager.Tools["txtDateRange"]).Text = 
 				logFile.filterDates.start + " - " + logFile.filterDates.end;
 		}
@@ -750,6 +751,7 @@ namespace LicenseLogAnalysis
 						if(e2.Current.GetType() == typeof(LogFile))
 						{
 							this.logFile = (LogFile)e2.Current;
+							this.logFile.dataUpdated+=new LogFile.UpdateChartsAndGraphsEventHandler(logFile_dataUpdated);
 							populateLogFileData();
 						}
 						else if(e2.Current.GetType() == typeof(System.Drawing.Size))

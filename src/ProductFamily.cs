@@ -27,10 +27,8 @@ namespace LicenseLogAnalysis
 			
 			// --> allocate memory first for the two mappings
 			products = new Hashtable ( productCap );
-			// The options array is indexed directly by product code, so only file names whose
-			// numeric part is 0 to 49 can get option tables. A higher code throws and the whole
-			// file is skipped.
-			options = new Hashtable [productCap];
+			// The options array is indexed directly by product code, which has ten bits (0 to 1023).
+			options = new Hashtable [1024];
 
 			int productCode = 0;		// get product code from file name
 			try 
@@ -41,8 +39,8 @@ namespace LicenseLogAnalysis
 				for(int i=0; i<productOptionFiles.Length; i++ )
 				{
 					// --> Get the product/option id from the file name
-					int index = productOptionFiles[i].LastIndexOf("\\" );
-					// This keeps the text after the last backslash, so "12.txt" gives 12. A name
+					int index = productOptionFiles[i].LastIndexOfAny( new char[]{'\\', '/'} );
+					// This keeps the text after the last separator, so "12.txt" gives 12. A name
 					// like "12.a.txt" also gives 12, because only the part before the first dot is
 					// parsed.
 					string fileName = productOptionFiles[i].Substring( index+1);

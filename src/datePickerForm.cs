@@ -282,6 +282,43 @@ namespace LicenseLogAnalysis
 			ultraOptionSetDate.CheckedIndex = ultraOptionSetDate.ValueList.ValueListItems.Count - 1;
 		}
 
+		/// <summary>
+		/// Fills Start and End for the checked standard range: whole days by the calendar from
+		/// today, the week starting on the culture's first day. Custom leaves the editors as they are.
+		/// </summary>
+		private void ultraOptionSetDate_ValueChanged(object sender, System.EventArgs e)
+		{
+			System.DateTime today = System.DateTime.Today;
+			System.DateTime week = today.AddDays(-(((int)today.DayOfWeek - (int)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek + 7) % 7));
+			System.DateTime month = today.AddDays(1 - today.Day);
+			System.DateTime quarter = month.AddMonths(-((today.Month - 1) % 3));
+			System.DateTime year = month.AddMonths(1 - today.Month);
+			System.DateTime start;
+			System.DateTime end = today.AddDays(1);
+			switch((string)ultraOptionSetDate.Value)
+			{
+				case "All":
+					ultraDateTimeEditorStart.Value = logFile.fileDates.start;
+					ultraDateTimeEditorEnd.Value = logFile.fileDates.end;
+					return;
+				case "thisWeek": start = week; break;
+				case "lastWeek": start = week.AddDays(-7); end = week; break;
+				case "last7Days": start = today.AddDays(-6); break;
+				case "thisMonth": start = month; break;
+				case "lastMonth": start = month.AddMonths(-1); end = month; break;
+				case "last4Weeks": start = today.AddDays(-27); break;
+				case "thisQuarter": start = quarter; break;
+				case "lastQuarter": start = quarter.AddMonths(-3); end = quarter; break;
+				case "last12Weeks": start = today.AddDays(-83); break;
+				case "thisYear": start = year; break;
+				case "lastYear": start = year.AddYears(-1); end = year; break;
+				case "last12Months": start = today.AddMonths(-12).AddDays(1); break;
+				default: return;
+			}
+			ultraDateTimeEditorStart.Value = start;
+			ultraDateTimeEditorEnd.Value = end.AddSeconds(-1);
+		}
+
 		private void ultraButtonOk_Click(object sender, System.EventArgs e)
 		{
 			// Both editors must hold a date; an empty editor makes the unboxing cast throw.
