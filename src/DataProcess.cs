@@ -13,7 +13,8 @@ namespace LicenseLogAnalysis
 	{
 		private int customerEnc = 0;
 		private int vendorEnc = 0;
-		private DateTime entryDate;
+		// Kept as ticks: Mono's SoapFormatter cannot read a DateTime field back.
+		private long entryDate;
 		private int family = 0;
 		private int product = 0;
 		private string productText = "";
@@ -32,7 +33,7 @@ namespace LicenseLogAnalysis
 		{
 			this.customerEnc = customerEnc;
 			this.vendorEnc = vendorEnc;
-			this.entryDate = entryDate;
+			this.entryDate = entryDate.Ticks;
 			this.family = family;
 			this.product = product;
 			this.option = option;
@@ -138,11 +139,11 @@ namespace LicenseLogAnalysis
 		{
 			get
 			{
-				return entryDate;
+				return new DateTime(entryDate);
 			}
 			set
 			{
-				entryDate = value;
+				entryDate = value.Ticks;
 			}
 		}
 		public int Transaction

@@ -350,36 +350,37 @@ namespace LicenseLogAnalysis
 	[Serializable]
 	public class DateRange
 	{
-		private System.DateTime startDateTime;
-		private System.DateTime endDateTime;
+		// Kept as ticks: Mono's SoapFormatter cannot read a DateTime field back.
+		private long startDateTime;
+		private long endDateTime;
 
 			/// <summary>
 			/// Both ends default to DateTime.MinValue.
 			/// </summary>
 			public DateRange()
 		{
-			startDateTime = new System.DateTime();
-			endDateTime = new System.DateTime();
+			startDateTime = new System.DateTime().Ticks;
+			endDateTime = new System.DateTime().Ticks;
 		}
 		/// <summary>
 		/// No check that start precedes end.
 		/// </summary>
 		public DateRange(System.DateTime start, System.DateTime end)
 		{
-			startDateTime = start;
-			endDateTime = end;
+			startDateTime = start.Ticks;
+			endDateTime = end.Ticks;
 		}
 
 		public System.DateTime start
 		{
-			get	{return startDateTime;}
-			set {startDateTime = value;}
+			get	{return new System.DateTime(startDateTime);}
+			set {startDateTime = value.Ticks;}
 		}
 
 		public System.DateTime end
 		{
-			get	{return endDateTime;}
-			set {endDateTime = value;}
+			get	{return new System.DateTime(endDateTime);}
+			set {endDateTime = value.Ticks;}
 		}
 	}
 }

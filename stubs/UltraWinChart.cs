@@ -153,7 +153,7 @@ namespace Infragistics.Win.UltraWinChart
 				float y = plot.Top + (j - 1) * (Font.GetHeight(g) + 4);
 				using(Brush brush = new SolidBrush(colors[(j - 1) % colors.Length]))
 					g.FillRectangle(brush, plot.Right + 10, y + 2, 10, 10);
-				g.DrawString(table.Columns[j].ColumnName, Font, Brushes.Black, new RectangleF(plot.Right + 24, y, 136, Font.GetHeight(g) + 2));
+				PagePrinter.DrawText(g, table.Columns[j].ColumnName, Font, new RectangleF(plot.Right + 24, y, 136, Font.GetHeight(g) + 2), StringAlignment.Near);
 			}
 		}
 

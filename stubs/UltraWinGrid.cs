@@ -349,7 +349,7 @@ namespace Infragistics.Win.UltraWinGrid
 				float x = 0;
 				foreach(DataGridViewColumn column in columns)
 				{
-					g.DrawString(column.HeaderText, bold, Brushes.Black, new RectangleF(x, 0, column.Width, lineHeight));
+					PagePrinter.DrawText(g, column.HeaderText, bold, new RectangleF(x, 0, column.Width, lineHeight), StringAlignment.Near);
 					x += column.Width;
 				}
 				g.DrawLine(Pens.Black, 0, lineHeight, width, lineHeight);
@@ -360,11 +360,9 @@ namespace Infragistics.Win.UltraWinGrid
 				float x = 0;
 				foreach(DataGridViewColumn column in columns)
 				{
-					StringFormat format = new StringFormat();
 					DataGridViewContentAlignment align = column.DefaultCellStyle.Alignment;
-					format.Alignment = align == DataGridViewContentAlignment.MiddleRight ? StringAlignment.Far :
-						align == DataGridViewContentAlignment.MiddleCenter ? StringAlignment.Center : StringAlignment.Near;
-					g.DrawString(CellText(column, Rows[printRow].Cells[column.Index].Value), Font, Brushes.Black, new RectangleF(x, y, column.Width, lineHeight), format);
+					PagePrinter.DrawText(g, CellText(column, Rows[printRow].Cells[column.Index].Value), Font, new RectangleF(x, y, column.Width, lineHeight),
+						align == DataGridViewContentAlignment.MiddleRight ? StringAlignment.Far : align == DataGridViewContentAlignment.MiddleCenter ? StringAlignment.Center : StringAlignment.Near);
 					x += column.Width;
 				}
 			}
