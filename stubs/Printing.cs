@@ -82,6 +82,5 @@ namespace Infragistics.Win.Printing
 				e.Graphics.DrawImage(image, margins);
 			}
 		}
-
 	}
 }
