@@ -29,8 +29,12 @@ namespace Infragistics.Win.Printing
 			g.DrawString(text, font, Brushes.Black, x, cell.Y);
 		}
 
+		// Mono's print dialog and preview each leave a controller with a status dialog on the document,
+		// and a preview keeps one it finds there, so such a controller gives way to the plain one.
 		internal static void Print(PrintDocument document, PrintPageEventHandler drawPage, bool preview)
 		{
+			if(document.PrintController is PrintControllerWithStatusDialog)
+				document.PrintController = new StandardPrintController();
 			PrintPageEventHandler printPage = new PageImage(drawPage).PrintPage;
 			document.PrintPage += printPage;
 			try

@@ -111,5 +111,25 @@ namespace LicenseLogAnalysis.Tests
 			new GridForm(Logs.Read(lines)).printForm(document);
 			Assert.True(pages.GetPreviewPageInfo().Length > 1);
 		}
+
+		[Fact]
+		public void PrintAndPreviewEachWorkAfterTheOther()
+		{
+			Infragistics.Win.Printing.UltraPrintDocument document = new Infragistics.Win.Printing.UltraPrintDocument(new System.ComponentModel.Container());
+			GridForm form = new GridForm(Usage());
+			bool preview = false;
+			document.BeginPrint += delegate { preview = document.PrintController.IsPreview; };
+			// the controllers that Mono's preview and print dialog leave on the document
+			document.PrintController = new PrintControllerWithStatusDialog(new PreviewPrintController());
+			form.printForm(document);
+			Assert.False(preview);
+			document.PrintController = new PrintControllerWithStatusDialog(new StandardPrintController());
+			Timer close = new Timer();
+			close.Interval = 2000;
+			close.Tick += delegate { close.Stop(); foreach(Form open in Application.OpenForms) if(open is PrintPreviewDialog) { open.Close(); break; } };
+			close.Start();
+			form.previewForm(document);
+			Assert.True(preview);
+		}
 	}
 }
