@@ -55,7 +55,6 @@ namespace Infragistics.Win.Printing
 				document.PrintPage -= printPage;
 			}
 		}
-	
 	}
 
 	// Mono's print graphics place text apart from lines, so a page is drawn on an image at twice
