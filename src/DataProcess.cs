@@ -374,10 +374,10 @@ namespace LicenseLogAnalysis
 						{
 							if(selectedProduct != "All")
 							{
-								// Product and option filters compare against the number as text,
-								// because the list DataValues are stored as ToString() of the ids,
-								// not the display names.
-								if(selectedProduct != entry.Product.ToString())
+								// Product and option filters compare against the ids as text,
+								// because the list DataValues hold the ids, not the display names;
+								// a product's id is its family and code, as "11.1".
+								if(selectedProduct != entry.Family + "." + entry.Product)
 									continue;
 							}
 							if(selectedOption != "All")
@@ -561,7 +561,7 @@ namespace LicenseLogAnalysis
 							// multiply in long so large families do not overflow int.
 							item.Family = (int)(productOptionId/33554432);
 							item.Product = (int)((productOptionId - item.Family*33554432L) / 32768);
-							item.Option = (int)(productOptionId - (item.Family*33554432) - (item.Product*32768));
+							item.Option = (int)(productOptionId - (item.Family*33554432L) - (item.Product*32768));
 
 							item.ProductText = lookupProduct(item.Family, item.Product);
 							item.OptionText = lookupOption(item.Family, item.Product,item.Option);
@@ -620,10 +620,10 @@ namespace LicenseLogAnalysis
 			}
 
 			//update the product list
-			if(productList.FindByDataValue(entry.Product.ToString()) == null)
+			if(productList.FindByDataValue(entry.Family + "." + entry.Product) == null)
 			{
 				Infragistics.Win.ValueListItem item = new Infragistics.Win.ValueListItem();
-				item.DataValue = entry.Product.ToString();
+				item.DataValue = entry.Family + "." + entry.Product;
 				item.DisplayText = lookupProduct(entry.Family,entry.Product);
 				productList.ValueListItems.Add(item);
 			}
@@ -642,7 +642,7 @@ namespace LicenseLogAnalysis
 					optionList.ValueListItems.Add(item);
 				}
 			}
-			else if(selectedProduct == entry.Product.ToString() && optionList.FindByDataValue(entry.Option.ToString()) == null)
+			else if(selectedProduct == entry.Family + "." + entry.Product && optionList.FindByDataValue(entry.Option.ToString()) == null)
 			{
 				Infragistics.Win.ValueListItem item = new Infragistics.Win.ValueListItem();
 				item.DataValue = entry.Option.ToString();
@@ -753,8 +753,8 @@ namespace LicenseLogAnalysis
 		/// <summary>
 		/// Each subfolder of the definition directory becomes one ProductFamily, keyed by the
 		/// integer before the first dot in the folder name, so "11.00" and "11.00.1" both map to
-		/// 11. The folder comes from the registry value, or the current directory when the key is
-		/// absent.
+		/// 11. The folder comes from the registry value, or the current directory when the key or
+		/// its value is absent.
 		/// </summary>
 		private void findProductOptions()
 		{
@@ -765,9 +765,8 @@ namespace LicenseLogAnalysis
 			reg = reg.OpenSubKey(@"SOFTWARE\Agilent Technologies\WSP\Licensing");
 			if(reg != null) 
 			{
-				// A key present without this value makes GetValue return null and ToString throw,
-				// which is not caught here.
-				dir = reg.GetValue("ProductOptionFiles").ToString();
+				// A key present without this value keeps the current directory.
+				dir = reg.GetValue("ProductOptionFiles", dir).ToString();
 			}
 			string[] familyOptionDirs =Directory.GetDirectories(dir);
 			for(int i = 0; i < familyOptionDirs.Length; i++)

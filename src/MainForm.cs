@@ -717,25 +717,26 @@ namespace LicenseLogAnalysis
 			OpenFileDialog dialog = new OpenFileDialog();
 			if(dialog.ShowDialog() == DialogResult.OK)
 			{
-				fileName = dialog.FileName;
-				Stream stream = File.OpenRead(fileName);
+				Stream stream = File.OpenRead(dialog.FileName);
 				if(stream != null)
 				{
 					ArrayList list;
 					IFormatter formatter = new SoapFormatter();
+					formatter.Binder = new SessionBinder();
 					try
 					{
 						list = (ArrayList)formatter.Deserialize(stream);
 						}
-					catch(SerializationException e)
+					catch(Exception e)
 					{
-						MessageBox.Show("Error reading " + fileName + "!\n" + e.Message);
+						MessageBox.Show("Error reading " + dialog.FileName + "!\n" + e.Message);
 						return false;
 					}
 					finally
 					{
 						stream.Close();
 					}
+					fileName = dialog.FileName;
 					IEnumerator e1 = this.MdiChildren.GetEnumerator();
 					while(e1.MoveNext())
 					{
@@ -775,6 +776,22 @@ namespace LicenseLogAnalysis
 				}
 			}
 			return false;
+		}
+	}
+
+	/// <summary>
+	/// A session file makes only the types that Save writes: this program's own, the filter
+	/// lists, and the collections, size and place they are kept in. Any other type is refused.
+	/// </summary>
+	public class SessionBinder : SerializationBinder
+	{
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if(type != null && (type.Assembly == typeof(MainForm).Assembly || type.Assembly == typeof(ValueList).Assembly ||
+				type == typeof(ArrayList) || type == typeof(Hashtable) || type == typeof(Size) || type == typeof(Point)))
+				return type;
+			throw new SerializationException("A session cannot hold " + typeName + "!");
 		}
 	}
 }

@@ -151,10 +151,11 @@ namespace LicenseLogAnalysis
 			}
 			finally 
 			{
-				// If opening the file fails, sr and fs are still null here, and Close throws out
-				// of the finally block.
-				sr.Close();
-				fs.Close();
+				// If opening the file fails, sr and fs are still null here.
+				if(sr != null)
+					sr.Close();
+				if(fs != null)
+					fs.Close();
 			}
 		}
 	}

@@ -321,7 +321,9 @@ namespace LicenseLogAnalysis
 
 		private void ultraButtonOk_Click(object sender, System.EventArgs e)
 		{
-			// Both editors must hold a date; an empty editor makes the unboxing cast throw.
+			// A cleared editor holds no date, so nothing is applied until both hold one.
+			if(ultraDateTimeEditorStart.Value == null || ultraDateTimeEditorEnd.Value == null)
+				return;
 			startDate = (System.DateTime)ultraDateTimeEditorStart.Value;
 			endDate = (System.DateTime)ultraDateTimeEditorEnd.Value;
 			// LogFile must be set before Ok or Apply is used, otherwise this dereferences null.
@@ -332,6 +334,8 @@ namespace LicenseLogAnalysis
 
 		private void ultraButtonApply_Click(object sender, System.EventArgs e)
 		{
+			if(ultraDateTimeEditorStart.Value == null || ultraDateTimeEditorEnd.Value == null)
+				return;
 			startDate = (System.DateTime)ultraDateTimeEditorStart.Value;
 			endDate = (System.DateTime)ultraDateTimeEditorEnd.Value;
 			// Same as Ok, but the dialog stays open.

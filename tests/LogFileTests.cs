@@ -1,5 +1,6 @@
 using System.Collections;
 using Infragistics.Win;
+using Microsoft.Win32;
 using Xunit;
 using T = LicenseLogAnalysis.LogFile.transactionTypes;
 
@@ -27,16 +28,40 @@ namespace LicenseLogAnalysis.Tests
 		}
 
 		[Fact]
+		public void AKeyWithNoFolderValueReadsTheCurrentFolder()
+		{
+			const string path = @"SOFTWARE\Agilent Technologies\WSP\Licensing";
+			RegistryKey key = Registry.LocalMachine.CreateSubKey(path);
+			object folder = key.GetValue("ProductOptionFiles");
+			key.DeleteValue("ProductOptionFiles", false);
+			try
+			{
+				LogFile logFile = Logs.Read(Logs.Line("2026-12-07 09:00", 1, 5, T.Issue, 1, 0, "alice", "hostA"));
+				Assert.Equal("Analyzer", ((LogEntry)logFile.filteredLogFile[0]).ProductText);
+			}
+			finally
+			{
+				if(folder != null)
+					key.SetValue("ProductOptionFiles", folder);
+				key.Close();
+				if(folder == null)
+					Registry.LocalMachine.DeleteSubKey(path);
+			}
+		}
+
+		[Fact]
 		public void FiltersNarrowTheEntriesAndAProductListsItsOwnOptions()
 		{
 			LogFile logFile = Logs.Read(
 				Logs.Line("2026-12-07 09:00", 1, 5, T.Issue, 1, 0, "alice", "hostA"),
 				Logs.Line("2026-12-08 09:00", 60, 2, T.Issue, 1, 0, "bob", "hostB"),
-				Logs.Line("2026-12-09 09:00", 1, 5, T.Release, 0, 60, "bob", "hostB"));
+				Logs.Line("2026-12-09 09:00", 1, 5, T.Release, 0, 60, "bob", "hostB"),
+				Logs.Line("2026-12-09 10:00", 1, 5, T.Issue, 1, 0, "bob", "hostB", 12));
 
 			logFile.userSelect = "bob";
-			Assert.Equal(2, logFile.filteredLogFile.Count);
-			logFile.productSelect = "1";
+			Assert.Equal(3, logFile.filteredLogFile.Count);
+			Assert.Equal(new object[] { "All", "11.1", "11.60", "12.1" }, DataValues(logFile.products));
+			logFile.productSelect = "11.1";
 			Assert.Single(logFile.filteredLogFile);
 			Assert.Equal(new object[] { "All", "5" }, DataValues(logFile.options));
 			logFile.userSelect = "All";

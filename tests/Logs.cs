@@ -20,9 +20,9 @@ namespace LicenseLogAnalysis.Tests
 			File.WriteAllText(Path.Combine(Folder, "11.00", "60.txt"), "Studio\n2 Export\n");
 		}
 
-		public static string Line(string time, int product, int option, LogFile.transactionTypes transaction, int inUse, int life, string user, string host)
+		public static string Line(string time, int product, int option, LogFile.transactionTypes transaction, int inUse, int life, string user, string host, int family = 11)
 		{
-			long id = 11L * 33554432 + product * 32768 + option;
+			long id = family * 33554432L + product * 32768 + option;
 			DateTime t = DateTime.Parse(time);
 			return "1 2 x " + t.ToString("ddd MMM dd HH:mm:ss yyyy", System.Globalization.CultureInfo.InvariantCulture) +
 				" a b " + id + " c " + (int)transaction + " " + inUse + " " + life + " " + user + " " + host + " 8.0 5";

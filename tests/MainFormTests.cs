@@ -31,7 +31,7 @@ namespace LicenseLogAnalysis.Tests
 			new SoapFormatter().Serialize(stream, new ArrayList { new Size(640, 480), logFile, new GridForm(logFile) });
 			stream.Position = 0;
 
-			ArrayList list = (ArrayList)new SoapFormatter().Deserialize(stream);
+			ArrayList list = (ArrayList)new SoapFormatter { Binder = new SessionBinder() }.Deserialize(stream);
 			LogFile restored = (LogFile)list[1];
 			GridForm form = (GridForm)list[2];
 			form.setData(restored);
@@ -39,6 +39,11 @@ namespace LicenseLogAnalysis.Tests
 			Assert.Single(Logs.Field<DataGridView>(form, "ultraGrid1").Rows);
 			restored.userSelect = "All";
 			Assert.Equal(2, Logs.Field<DataGridView>(form, "ultraGrid1").Rows.Count);
+
+			stream = new MemoryStream();
+			new SoapFormatter().Serialize(stream, new ArrayList { new System.Collections.Specialized.StringCollection() });
+			stream.Position = 0;
+			Assert.Throws<System.Runtime.Serialization.SerializationException>(() => new SoapFormatter { Binder = new SessionBinder() }.Deserialize(stream));
 		}
 	}
 }
