@@ -135,7 +135,7 @@ namespace LicenseLogAnalysis
             Hashtable denials = new Hashtable();
             DateTime first = DateTime.MaxValue, last = DateTime.MinValue;
             IEnumerator myEnumerator = logFile.filteredLogFile.GetEnumerator();
-            while (myEnumerator.MoveNext() != false)
+            while (myEnumerator.MoveNext())
             {
                 le = (LogEntry)myEnumerator.Current;
                 if (le.EntryDate.Date < first) first = le.EntryDate.Date;
@@ -195,8 +195,8 @@ namespace LicenseLogAnalysis
 
         public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            info.AddValue("Size", (object)this.Size);
-            info.AddValue("Location", (object)this.Location);
+            info.AddValue("Size", this.Size);
+            info.AddValue("Location", this.Location);
         }
     }
 }

@@ -92,7 +92,7 @@ namespace LicenseLogAnalysis
             LogEntry le;
             Infragistics.Win.UltraWinDataSource.UltraDataRow udr = null;
             IEnumerator myEnumerator = logFile.filteredLogFile.GetEnumerator();
-            while (myEnumerator.MoveNext() != false)
+            while (myEnumerator.MoveNext())
             {
                 le = (LogEntry)myEnumerator.Current;
                 udr = us.Rows.Add();
@@ -319,8 +319,8 @@ namespace LicenseLogAnalysis
         /// </summary>
         public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            info.AddValue("Size", (object)this.Size);
-            info.AddValue("Location", (object)this.Location);
+            info.AddValue("Size", this.Size);
+            info.AddValue("Location", this.Location);
         }
     }
 }

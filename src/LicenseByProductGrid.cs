@@ -194,7 +194,7 @@ namespace LicenseLogAnalysis
             }
             // Rows are grouped by comparing each entry with the previous product and option. A
             // change in either one starts a new row.
-            while (myEnumerator.MoveNext() != false)
+            while (myEnumerator.MoveNext())
             {
                 le = (LogEntry)myEnumerator.Current;
                 // CompareTo is ordinal-insensitive culture comparison, so the sort comparer must
@@ -311,8 +311,8 @@ namespace LicenseLogAnalysis
         /// </summary>
         public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            info.AddValue("Size", (object)this.Size);
-            info.AddValue("Location", (object)this.Location);
+            info.AddValue("Size", this.Size);
+            info.AddValue("Location", this.Location);
         }
     }
 }

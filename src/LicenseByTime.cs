@@ -136,7 +136,7 @@ namespace LicenseLogAnalysis
             DataTable table = new DataTable();
             table.Columns.Add("Time", typeof(DateTime));
             IEnumerator myEnumerator = logFile.filteredLogFile.GetEnumerator();
-            while (myEnumerator.MoveNext() != false)
+            while (myEnumerator.MoveNext())
             {
                 le = (LogEntry)myEnumerator.Current;
                 string series = le.ProductText + " " + le.OptionText;
@@ -191,8 +191,8 @@ namespace LicenseLogAnalysis
 
         public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            info.AddValue("Size", (object)this.Size);
-            info.AddValue("Location", (object)this.Location);
+            info.AddValue("Size", this.Size);
+            info.AddValue("Location", this.Location);
         }
     }
 }

@@ -171,7 +171,7 @@ namespace LicenseLogAnalysis
             IEnumerator myEnumerator = al.GetEnumerator();
 
             Infragistics.Win.UltraWinDataSource.UltraDataRow udr = null;
-            while (myEnumerator.MoveNext() != false)
+            while (myEnumerator.MoveNext())
             {
                 le = (LogEntry)myEnumerator.Current;
                 // A change in user, host, product or option starts a new row; the user and host
@@ -276,8 +276,8 @@ namespace LicenseLogAnalysis
         /// </summary>
         public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            info.AddValue("Size", (object)this.Size);
-            info.AddValue("Location", (object)this.Location);
+            info.AddValue("Size", this.Size);
+            info.AddValue("Location", this.Location);
         }
     }
 }
