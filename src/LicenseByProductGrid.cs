@@ -181,7 +181,7 @@ namespace LicenseLogAnalysis
                 if(le.NumKeys>peak)peak=le.NumKeys;
                 // Only Release (2) and Commuter CheckIn (9) entries add their KeyLife in hours to
                 // time and count toward total, so the row shows their mean.
-                if(le.Transaction==2 || le.Transaction==9)
+                if(le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn)
                 {
                     time += le.KeyLife / 60.0;
                     total++;
@@ -205,7 +205,7 @@ namespace LicenseLogAnalysis
                     peak=le.NumKeys;
                     udr["Product"] = prod = le.ProductText;
                     udr["Option"] = opt = le.OptionText;
-                    total = (le.Transaction==2 || le.Transaction==9) ? 1 : 0;
+                    total = (le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn) ? 1 : 0;
                     time = total * le.KeyLife / 60.0;
                     udr["Peak Usage"] = peak;
                     udr["Avg Checkout (Hrs)"] = time;
@@ -219,7 +219,7 @@ namespace LicenseLogAnalysis
                     udr["Product"] = "";
                     prod = le.ProductText;
                     udr["Option"] = opt = le.OptionText;
-                    total = (le.Transaction==2 || le.Transaction==9) ? 1 : 0;
+                    total = (le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn) ? 1 : 0;
                     time = total * le.KeyLife / 60.0;
                     udr["Peak Usage"] = peak;
                     udr["Avg Checkout (Hrs)"] = time;
@@ -229,7 +229,7 @@ namespace LicenseLogAnalysis
                     // Within a group, peak keeps the highest NumKeys seen so far, and the row's
                     // cells are rewritten after every entry.
                     if(le.NumKeys>peak)peak=le.NumKeys;
-                    if(le.Transaction==2 || le.Transaction==9)
+                    if(le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn)
                     {
                         time += le.KeyLife / 60.0;
                         total++;

@@ -193,7 +193,7 @@ namespace LicenseLogAnalysis
                 if(le.NumKeys>peak)peak=le.NumKeys;
                 // Only Release (2) and Commuter CheckIn (9) entries add their KeyLife in hours to
                 // time and count toward total, so the row shows their mean.
-                if(le.Transaction==2 || le.Transaction==9)
+                if(le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn)
                 {
                     time += le.KeyLife / 60.0;
                     total++;
