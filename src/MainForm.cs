@@ -452,15 +452,15 @@ namespace LicenseLogAnalysis
 		#endregion
 		private void InitGUIControls()
 		{
-			((Infragistics.Win.UltraWinToolbars.PopupMenuTool)this.ultraToolbarsManager.Tools["View"]).SharedProps.Enabled = false;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["btnPrint"]).SharedProps.Enabled = false;
-			((Infragistics.Win.UltraWinToolbars.PopupMenuTool)this.ultraToolbarsManager.Tools["Edit"]).SharedProps.Enabled = false;
-			((Infragistics.Win.UltraWinToolbars.PopupMenuTool)this.ultraToolbarsManager.Tools["Date"]).SharedProps.Enabled = false;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Print All"]).SharedProps.Enabled = false;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Print Preview"]).SharedProps.Enabled = false;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Page Setup"]).SharedProps.Enabled = false;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Save"]).SharedProps.Enabled = false;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Save As"]).SharedProps.Enabled = false;
+			this.ultraToolbarsManager.Tools["View"].SharedProps.Enabled = false;
+			this.ultraToolbarsManager.Tools["btnPrint"].SharedProps.Enabled = false;
+			this.ultraToolbarsManager.Tools["Edit"].SharedProps.Enabled = false;
+			this.ultraToolbarsManager.Tools["Date"].SharedProps.Enabled = false;
+			this.ultraToolbarsManager.Tools["Print All"].SharedProps.Enabled = false;
+			this.ultraToolbarsManager.Tools["Print Preview"].SharedProps.Enabled = false;
+			this.ultraToolbarsManager.Tools["Page Setup"].SharedProps.Enabled = false;
+			this.ultraToolbarsManager.Tools["Save"].SharedProps.Enabled = false;
+			this.ultraToolbarsManager.Tools["Save As"].SharedProps.Enabled = false;
 			this.ultraPrintDocument1.DefaultPageSettings.Landscape = true;
 			//Set Tool Tip Text -----------------------------------
 			this.ultraToolbarsManager.Tools["cmboUser"].SharedProps.ToolTipText = "Filter on User";
@@ -477,8 +477,7 @@ namespace LicenseLogAnalysis
 		private void ultraToolbarsManager_ToolClick(object sender, 
 			Infragistics.Win.UltraWinToolbars.ToolClickEventArgs e)
 		{
-			string name = e.Tool.Key;
-			switch(name)
+			switch(e.Tool.Key)
 			{
 				case "Open Log":
 					this.openFileDialog1.FileName = "";
@@ -486,18 +485,18 @@ namespace LicenseLogAnalysis
 					this.openFileDialog1.CheckFileExists = true;
 					this.openFileDialog1.InitialDirectory = "\\";
 					this.openFileDialog1.ShowDialog();
-					string fileName = this.openFileDialog1.FileName;
-					if(fileName == "")
+					string logFileName = this.openFileDialog1.FileName;
+					if(logFileName == "")
 						break;
 					if(logFile == null)
 					{
 						logFile = new LogFile();
-						logFile.setLogFileName(fileName);
+						logFile.setLogFileName(logFileName);
 						logFile.dataUpdated+=new LogFile.UpdateChartsAndGraphsEventHandler(logFile_dataUpdated);
 					} 
 					else
 					{
-						logFile.setLogFileName(fileName);
+						logFile.setLogFileName(logFileName);
 					}
 					if(logFile.filteredLogFile.Count == 0) 
 					{
@@ -510,8 +509,8 @@ namespace LicenseLogAnalysis
 				case "btnPrint": //Print Selected
 					this.printDialog1.Document = this.ultraPrintDocument1;
 					if(printDialog1.ShowDialog() == DialogResult.OK )
-					if(this.ActiveMdiChild is IlogAnalForm)
-						((IlogAnalForm)this.ActiveMdiChild).printForm(this.ultraPrintDocument1);
+						if(this.ActiveMdiChild is IlogAnalForm)
+							((IlogAnalForm)this.ActiveMdiChild).printForm(this.ultraPrintDocument1);
 					break;
 				case "Print Preview":
 					if(this.ActiveMdiChild is IlogAnalForm)
@@ -616,15 +615,15 @@ namespace LicenseLogAnalysis
 				dateForm.StartDate = logFile.filterDates.start;
 				dateForm.EndDate = logFile.filterDates.end;
 			}
-			((Infragistics.Win.UltraWinToolbars.PopupMenuTool)this.ultraToolbarsManager.Tools["View"]).SharedProps.Enabled = true;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["btnPrint"]).SharedProps.Enabled = true;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Print All"]).SharedProps.Enabled = true;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Print Preview"]).SharedProps.Enabled = true;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Page Setup"]).SharedProps.Enabled = true;
-			((Infragistics.Win.UltraWinToolbars.PopupMenuTool)this.ultraToolbarsManager.Tools["Edit"]).SharedProps.Enabled = true;
-			((Infragistics.Win.UltraWinToolbars.PopupMenuTool)this.ultraToolbarsManager.Tools["Date"]).SharedProps.Enabled = true;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Save"]).SharedProps.Enabled = true;
-			((Infragistics.Win.UltraWinToolbars.ButtonTool)this.ultraToolbarsManager.Tools["Save As"]).SharedProps.Enabled = true;
+			this.ultraToolbarsManager.Tools["View"].SharedProps.Enabled = true;
+			this.ultraToolbarsManager.Tools["btnPrint"].SharedProps.Enabled = true;
+			this.ultraToolbarsManager.Tools["Print All"].SharedProps.Enabled = true;
+			this.ultraToolbarsManager.Tools["Print Preview"].SharedProps.Enabled = true;
+			this.ultraToolbarsManager.Tools["Page Setup"].SharedProps.Enabled = true;
+			this.ultraToolbarsManager.Tools["Edit"].SharedProps.Enabled = true;
+			this.ultraToolbarsManager.Tools["Date"].SharedProps.Enabled = true;
+			this.ultraToolbarsManager.Tools["Save"].SharedProps.Enabled = true;
+			this.ultraToolbarsManager.Tools["Save As"].SharedProps.Enabled = true;
 		}
 		private void ultraToolbarsManager_AfterToolCloseup (object sender, 
 			ToolDropdownEventArgs e)
@@ -726,7 +725,7 @@ namespace LicenseLogAnalysis
 					try
 					{
 						list = (ArrayList)formatter.Deserialize(stream);
-						}
+					}
 					catch(Exception e)
 					{
 						MessageBox.Show("Error reading " + dialog.FileName + "!\n" + e.Message);

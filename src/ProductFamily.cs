@@ -108,7 +108,7 @@ namespace LicenseLogAnalysis
 					}
 
 					// -- Pop the product Name/Version
-					if ( bFirstLine == true ) 
+					if ( bFirstLine ) 
 					{
 						// Only the first line of a file names the product. A second file with the
 						// same code makes Add throw, and that file is then dropped.
