@@ -164,9 +164,7 @@ namespace LicenseLogAnalysis
             us.Band.Columns.Add("Peak Usage", typeof(int));
             us.Band.Columns.Add("Avg Checkout (Hrs)", typeof(double));
             ArrayList al = logFile.filteredLogFile;
-            // Sorting reorders the shared filteredLogFile list in place, so every other reader of
-            // that list sees the new order. Grouping below depends on entries with the same
-            // product and option being adjacent.
+            // Grouping below depends on entries with the same product and option being adjacent.
             al.Sort(new SortByProductUser());
             IEnumerator myEnumerator = al.GetEnumerator();
 
@@ -197,8 +195,8 @@ namespace LicenseLogAnalysis
             while (myEnumerator.MoveNext())
             {
                 le = (LogEntry)myEnumerator.Current;
-                // CompareTo is ordinal-insensitive culture comparison, so the sort comparer must
-                // order products the same way, or one product can split into several rows.
+                // CompareTo compares by culture, as the sort comparer does; ordering products any
+                // other way could split one product into several rows.
                 if(le.ProductText.CompareTo(prod)!=0)
                 {
                     udr= us.Rows.Add();

@@ -358,10 +358,10 @@ namespace LicenseLogAnalysis
 		private long startDateTime;
 		private long endDateTime;
 
-			/// <summary>
-			/// Both ends default to DateTime.MinValue.
-			/// </summary>
-			public DateRange()
+		/// <summary>
+		/// Both ends default to DateTime.MinValue.
+		/// </summary>
+		public DateRange()
 		{
 			startDateTime = new System.DateTime().Ticks;
 			endDateTime = new System.DateTime().Ticks;

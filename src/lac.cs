@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace LicenseLogAnalysis
 {
-	// -- UpdateChartAndGraphsArgs - required to pass events between UI objects and MDI parent frame
+	// -- UpdateChartsAndGraphsArgs - required to pass events between UI objects and MDI parent frame
 	public class UpdateChartsAndGraphsArgs : System.EventArgs 
 	{
 		private LogFile p_logFile;
