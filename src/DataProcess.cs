@@ -75,6 +75,15 @@ namespace LicenseLogAnalysis
 			}
 		}
 
+		// A product's id is its family and code, as "11.1"; the product list and filter use it.
+		public string ProductId
+		{
+			get
+			{
+				return family + "." + product;
+			}
+		}
+
 		public string ProductText
 		{
 			get
@@ -155,6 +164,15 @@ namespace LicenseLogAnalysis
 			set
 			{
 				transaction = value;
+			}
+		}
+
+		// A Release or Commuter CheckIn ends a checkout; its KeyLife is how long that lasted.
+		public bool EndsCheckout
+		{
+			get
+			{
+				return transaction == (int)LogFile.transactionTypes.Release || transaction == (int)LogFile.transactionTypes.CommuterCheckIn;
 			}
 		}
 
@@ -375,9 +393,8 @@ namespace LicenseLogAnalysis
 							if(selectedProduct != "All")
 							{
 								// Product and option filters compare against the ids as text,
-								// because the list DataValues hold the ids, not the display names;
-								// a product's id is its family and code, as "11.1".
-								if(selectedProduct != entry.Family + "." + entry.Product)
+								// because the list DataValues hold the ids, not the display names.
+								if(selectedProduct != entry.ProductId)
 									continue;
 							}
 							if(selectedOption != "All")
@@ -620,10 +637,10 @@ namespace LicenseLogAnalysis
 			}
 
 			//update the product list
-			if(productList.FindByDataValue(entry.Family + "." + entry.Product) == null)
+			if(productList.FindByDataValue(entry.ProductId) == null)
 			{
 				Infragistics.Win.ValueListItem item = new Infragistics.Win.ValueListItem();
-				item.DataValue = entry.Family + "." + entry.Product;
+				item.DataValue = entry.ProductId;
 				item.DisplayText = lookupProduct(entry.Family,entry.Product);
 				productList.ValueListItems.Add(item);
 			}
@@ -642,7 +659,7 @@ namespace LicenseLogAnalysis
 					optionList.ValueListItems.Add(item);
 				}
 			}
-			else if(selectedProduct == entry.Family + "." + entry.Product && optionList.FindByDataValue(entry.Option.ToString()) == null)
+			else if(selectedProduct == entry.ProductId && optionList.FindByDataValue(entry.Option.ToString()) == null)
 			{
 				Infragistics.Win.ValueListItem item = new Infragistics.Win.ValueListItem();
 				item.DataValue = entry.Option.ToString();

@@ -177,9 +177,9 @@ namespace LicenseLogAnalysis
                 udr["Product"] = prod = le.ProductText;
                 udr["Option"] = opt = le.OptionText;
                 if(le.NumKeys>peak)peak=le.NumKeys;
-                // Only Release (2) and Commuter CheckIn (9) entries add their KeyLife in hours to
-                // time and count toward total, so the row shows their mean.
-                if(le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn)
+                // Only entries that end a checkout add their KeyLife in hours to time and count
+                // toward total, so the row shows their mean.
+                if(le.EndsCheckout)
                 {
                     time += le.KeyLife / 60.0;
                     total++;
@@ -203,7 +203,7 @@ namespace LicenseLogAnalysis
                     peak=le.NumKeys;
                     udr["Product"] = prod = le.ProductText;
                     udr["Option"] = opt = le.OptionText;
-                    total = (le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn) ? 1 : 0;
+                    total = le.EndsCheckout ? 1 : 0;
                     time = total * le.KeyLife / 60.0;
                     udr["Peak Usage"] = peak;
                     udr["Avg Checkout (Hrs)"] = time;
@@ -217,7 +217,7 @@ namespace LicenseLogAnalysis
                     udr["Product"] = "";
                     prod = le.ProductText;
                     udr["Option"] = opt = le.OptionText;
-                    total = (le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn) ? 1 : 0;
+                    total = le.EndsCheckout ? 1 : 0;
                     time = total * le.KeyLife / 60.0;
                     udr["Peak Usage"] = peak;
                     udr["Avg Checkout (Hrs)"] = time;
@@ -227,7 +227,7 @@ namespace LicenseLogAnalysis
                     // Within a group, peak keeps the highest NumKeys seen so far, and the row's
                     // cells are rewritten after every entry.
                     if(le.NumKeys>peak)peak=le.NumKeys;
-                    if(le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn)
+                    if(le.EndsCheckout)
                     {
                         time += le.KeyLife / 60.0;
                         total++;

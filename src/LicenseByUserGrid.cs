@@ -191,9 +191,9 @@ namespace LicenseLogAnalysis
                     time = 0.0;
                 }
                 if(le.NumKeys>peak)peak=le.NumKeys;
-                // Only Release (2) and Commuter CheckIn (9) entries add their KeyLife in hours to
-                // time and count toward total, so the row shows their mean.
-                if(le.Transaction==(int)LogFile.transactionTypes.Release || le.Transaction==(int)LogFile.transactionTypes.CommuterCheckIn)
+                // Only entries that end a checkout add their KeyLife in hours to time and count
+                // toward total, so the row shows their mean.
+                if(le.EndsCheckout)
                 {
                     time += le.KeyLife / 60.0;
                     total++;
