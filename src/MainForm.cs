@@ -535,6 +535,9 @@ namespace LicenseLogAnalysis
 					break;
 				case "Date Range":
 					this.dateForm.Visible = true;
+					// Shown again, the dialog keeps its place first among the children but is drawn under the views; moving it back and then to the front raises it.
+					this.dateForm.SendToBack();
+					this.dateForm.BringToFront();
 					this.dateForm.Refresh();
 					break;
 				case "Log Detail":
@@ -559,6 +562,8 @@ namespace LicenseLogAnalysis
 					break;
 				case "Select Range":
 					this.dateForm.Visible = true;
+					this.dateForm.SendToBack();
+					this.dateForm.BringToFront();
 					this.dateForm.Refresh();
 					break;
 				case "Full Range":
